@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a predator.
+/// </summary>
+public class AgressiveAbility : Ability
+{
+}

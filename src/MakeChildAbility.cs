@@ -1,0 +1,7 @@
+public class MakeChildAbility : Ability
+{
+    public void Restart()
+    {
+        SetLevel(0);
+    }
+}

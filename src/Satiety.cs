@@ -1,0 +1,10 @@
+public class Satiety : StatAbility
+{
+    public float decreaseRate = 1;
+
+    public override void Act()
+    {
+        base.Act();
+        Value -= decreaseRate * refreshTime;
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a reset engine. LoadGame starts the host's Game scene; Scene builds a
+/// test's own objects as a scene after the menu.
+/// </summary>
+public abstract class GameTest
+{
+    protected GameTest()
+    {
+        Engine.Reset();
+    }
+
+    protected static Player LoadGame()
+    {
+        Scenes.Register();
+        SceneManager.LoadScene(1);
+        Engine.Frame(1 / 60f);
+        return Player.Instance;
+    }
+
+    protected static void Scene(Action build)
+    {
+        Engine.AddScene("Menu", () => { });
+        Engine.AddScene("Test", build);
+        SceneManager.LoadScene(1);
+    }
+
+    /// <summary>What the action writes to the log.</summary>
+    protected static string Log(Action action)
+    {
+        var old = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        return log.ToString();
+    }
+}

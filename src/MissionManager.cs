@@ -63,15 +63,15 @@ public class MissionManager : MonoBehaviour {
             if (i != currentLevel)
             {
                 // Inactive levels lose their track colliders and animators so they cannot trigger
-                // or animate anything.
-                Collider[] colls = levels[i].track.GetComponentsInChildren<Collider>();
+                // or animate anything; the level is already inactive, so inactive ones are searched.
+                Collider[] colls = levels[i].track.GetComponentsInChildren<Collider>(true);
 
                 foreach (Collider c in colls)
                 {
                     Destroy(c);
                 }
 
-                Animator[] anims = levels[i].track.GetComponentsInChildren<Animator>();
+                Animator[] anims = levels[i].track.GetComponentsInChildren<Animator>(true);
 
                 foreach (Animator a in anims)
                 {

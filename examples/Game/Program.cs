@@ -77,7 +77,8 @@ public static class Program
                 return inGame && Press(player.GetAbility<ActionAbility>().buttons[0], player.GetAbility<ActionAbility>().Act);
             case "sprint _":
                 var sprint = player.GetAbility<SprintAbility>();
-                return inGame && onOff && Press(sprint.button, on ? (Action)sprint.Enable : sprint.Disable);
+                // A hold button: pressing and releasing it reach the ability even while it is greyed.
+                return inGame && onOff && Do(on ? (Action)sprint.Enable : sprint.Disable);
             case "fly _":
                 var fly = player.GetAbility<FlyAbility>();
                 return inGame && onOff && Press((on ? fly.flyButton : fly.landButton).GetComponent<Button>(), on ? (Action)fly.Activate : fly.Deactivate);

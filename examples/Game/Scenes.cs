@@ -241,7 +241,7 @@ public static class Scenes
         spawner.items = new[]
         {
             Item(spawner, "food", berry, 2, new Vector3(0, 0, 6), new Vector3(2, 0, 14), new Vector3(-2, 0, 30)),
-            Item(spawner, "specialFood", berry, 1, new Vector3(4, 0, 8), new Vector3(-4, 0, 24)),
+            Item(spawner, "specialFood", Box("Golden berry", prefabs.transform, Vector3.zero, new Vector3(0, 0.5f, 0), Vector3.one), 1, new Vector3(4, 0, 8), new Vector3(-4, 0, 24)),
             Item(spawner, "", AnimalPrefab(prefabs.transform, "Deer", 10), 1, new Vector3(0, 0, 10), new Vector3(-3, 0, 40)),
             Item(spawner, "", AnimalPrefab(prefabs.transform, "Wolf", 30, typeof(AgressiveAbility)), 1, new Vector3(6, 0, 30), new Vector3(-6, 0, 45)),
             Item(spawner, "", AnimalPrefab(prefabs.transform, "Bear", 60, typeof(BossAbility)), 1, new Vector3(8, 0, 50), new Vector3(-8, 0, 55))

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -30,6 +31,21 @@ public abstract class GameTest
         Engine.AddScene("Menu", () => { });
         Engine.AddScene("Test", build);
         SceneManager.LoadScene(1);
+    }
+
+    /// <summary>The first live item that GamePrefabs spawned from the named prefab.</summary>
+    protected static Transform Spawned(string prefab)
+    {
+        var container = System.Array.Find(GamePrefabs.Instance.items, i => i.name == prefab).container;
+        return container.Childs().First(t => t.gameObject);
+    }
+
+    /// <summary>Puts the player just before the target, facing it, and lets the trigger see it.</summary>
+    protected static void StepTo(Player player, Component target)
+    {
+        player.transform.position = target.transform.position - Vector3.forward;
+        player.transform.rotation = Quaternion.identity;
+        Engine.Run(0.05f);
     }
 
     /// <summary>What the action writes to the log.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using LANRIDOR;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -34,68 +35,58 @@ public static class Program
     public static bool Run(string line)
     {
         var words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0)
+        var numbers = new float[Math.Max(words.Length - 1, 0)];
+        bool numeric = words.Length > 1;
+        for (int i = 1; i < words.Length; i++)
         {
-            return false;
+            numeric &= float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out numbers[i - 1]);
         }
-        string argument = words.Length > 1 ? words[1] : null;
-        bool on = argument == "on";
-        bool onOff = words.Length == 2 && (on || argument == "off");
-        float x, y;
-        int n;
-        bool number = words.Length == 2 && float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out x) && x >= 0;
-        bool index = words.Length == 2 && int.TryParse(argument, out n) && n >= 0;
-        var player = Player.Instance;
+        bool on = words.Length == 2 && words[1] == "on";
+        bool onOff = on || words.Length == 2 && words[1] == "off";
+        // The command with the form of its arguments: "wait N", "axes N N", "fly on|off".
+        string form = words.Length == 0 ? "" : words[0] + (onOff ? " on|off" : numeric ? string.Concat(Enumerable.Repeat(" N", numbers.Length)) : words.Length > 1 ? " ?" : "");
+        int index = numeric && numbers[0] == (int)numbers[0] ? (int)numbers[0] : -1;
         bool inGame = Application.loadedLevel == 1;
-        switch (words.Length == 1 ? words[0] : words[0] + " _")
+        var player = Player.Instance;
+        switch (form)
         {
-            case "axes _":
-                if (words.Length != 3 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
-                    || !float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
-                {
-                    return false;
-                }
-                Input.SetAxis("Horizontal", x);
-                Input.SetAxis("Vertical", y);
+            case "axes N N":
+                Input.SetAxis("Horizontal", numbers[0]);
+                Input.SetAxis("Vertical", numbers[1]);
                 return true;
-            case "wait _":
-                if (!number)
-                {
-                    return false;
-                }
-                Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture));
-                return true;
+            case "wait N":
+                return numbers[0] >= 0 && Do(() => Engine.Run(numbers[0]));
             case "attack":
-                return inGame && Press(player.GetAbility<AttackAbility>().button, player.GetAbility<AttackAbility>().Act);
+                return inGame && Press(player.GetAbility<AttackAbility>());
             case "super":
-                return inGame && Press(player.GetAbility<SuperAttackAbility>().button, player.GetAbility<SuperAttackAbility>().Act);
+                return inGame && Press(player.GetAbility<SuperAttackAbility>());
             case "eat":
-                return inGame && Press(player.GetAbility<EatAbility>().button, player.GetAbility<EatAbility>().Act);
+                return inGame && Press(player.GetAbility<EatAbility>());
             case "jump":
-                return inGame && Press(player.GetAbility<JumpAbility>().button, player.GetAbility<JumpAbility>().Act);
+                return inGame && Press(player.GetAbility<JumpAbility>());
             case "action":
                 return inGame && Press(player.GetAbility<ActionAbility>().buttons[0], player.GetAbility<ActionAbility>().Act);
-            case "sprint _":
-                var sprint = player.GetAbility<SprintAbility>();
+            case "sprint on|off":
                 // A hold button: pressing and releasing it reach the ability even while it is greyed.
-                return inGame && onOff && Do(on ? (Action)sprint.Enable : sprint.Disable);
-            case "fly _":
+                var sprint = player.GetAbility<SprintAbility>();
+                return inGame && Do(on ? (Action)sprint.Enable : sprint.Disable);
+            case "fly on|off":
                 var fly = player.GetAbility<FlyAbility>();
-                return inGame && onOff && Press((on ? fly.flyButton : fly.landButton).GetComponent<Button>(), on ? (Action)fly.Activate : fly.Deactivate);
-            case "up _":
-                return inGame && onOff && Do(() => player.GetAbility<FlyAbility>().Up(on));
-            case "pause _":
-                return inGame && onOff && Do(() => Scenes.gameManager.ButtonPause(on));
-            case "shop _":
-                return onOff && Do(() => Scenes.gameManager.ButtonShop(on));
-            case "map _":
-                return inGame && onOff && Do(() => Scenes.gameManager.ButtonMap(on));
-            case "tab _":
-                return index && int.Parse(argument) < Scenes.shop.tabs.Length && Do(() => Scenes.shop.SelectTab(int.Parse(argument)));
+                return inGame && Press((on ? fly.flyButton : fly.landButton).GetComponent<Button>(), on ? (Action)fly.Activate : fly.Deactivate);
+            case "up on|off":
+                return inGame && Do(() => player.GetAbility<FlyAbility>().Up(on));
+            case "pause on|off":
+                return inGame && Do(() => Scenes.gameManager.ButtonPause(on));
+            case "shop on|off":
+                return Do(() => Scenes.gameManager.ButtonShop(on));
+            case "map on|off":
+                return inGame && Do(() => Scenes.gameManager.ButtonMap(on));
+            case "tab N":
+                return index >= 0 && index < Scenes.shop.tabs.Length && Do(() => Scenes.shop.SelectTab(index));
             case "upgrade":
                 return Do(Scenes.abilitiesShop.Buy);
-            case "skin _":
-                return index && int.Parse(argument) < Scenes.skinsShop.prices.Length && Do(() => Scenes.skinsShop.Buy(int.Parse(argument)));
+            case "skin N":
+                return index >= 0 && index < Scenes.skinsShop.prices.Length && Do(() => Scenes.skinsShop.Buy(index));
             case "restart":
                 return inGame && Do(Scenes.gameManager.ButtonRestart);
             case "next":
@@ -103,6 +94,7 @@ public static class Program
             case "menu":
                 return inGame && Do(Scenes.gameManager.ButtonMainMenu);
             case "play":
+                // The menu's level button.
                 return !inGame && Do(() => Application.LoadLevel("Game"));
             case "resurrect":
                 return inGame && Do(Scenes.gameManager.Resurrect);
@@ -119,6 +111,11 @@ public static class Program
     {
         handler();
         return true;
+    }
+
+    static bool Press(ActiveAbility ability)
+    {
+        return Press(ability.button, ability.Act);
     }
 
     /// <summary>A button on the screen can be pressed only while it is shown and interactable.</summary>

@@ -31,7 +31,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object other) { return base.Equals(other); }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public override string ToString() { return name; }
 
         public static Object Instantiate(Object original) { return Engine.Clone(original, null, null, null); }
 
@@ -75,9 +74,6 @@ namespace UnityEngine
         public string tag { get; set; }
         public int layer { get; set; }
         public Transform transform { get; private set; }
-        public GameObject gameObject { get { return this; } }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {

@@ -14,12 +14,7 @@ namespace UnityEngine
         FreezePositionX = 2,
         FreezePositionY = 4,
         FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
+        FreezeRotation = 112
     }
 
     public enum QueryTriggerInteraction
@@ -145,8 +140,6 @@ namespace UnityEngine
             names[4] = "Water";
             names[5] = "UI";
         }
-
-        public int value { get { return mask; } set { mask = value; } }
 
         public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int m) { return new LayerMask { mask = m }; }

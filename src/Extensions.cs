@@ -5,7 +5,7 @@ public static class Extensions
 {
     public static T LastItem<T>(this List<T> list)
     {
-        return list.Count > 0 ? list[list.Count - 1] : default(T);
+        return list[list.Count - 1];
     }
 
     public static T RandomItem<T>(this T[] array)

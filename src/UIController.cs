@@ -47,12 +47,8 @@ public class UIController : MonoBehaviour
         if (hideProgressCoroutine != null)
         {
             StopCoroutine(hideProgressCoroutine);
-            hideProgressCoroutine = null;
         }
-        if (!keepShown)
-        {
-            hideProgressCoroutine = StartCoroutine(HideProgressCoroutine(showTime));
-        }
+        hideProgressCoroutine = keepShown ? null : StartCoroutine(HideProgressCoroutine(showTime));
     }
 
     IEnumerator HideProgressCoroutine(float showTime)

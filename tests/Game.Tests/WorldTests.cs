@@ -174,7 +174,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void MenuShowsTheSavedVolumesAndDragsTheLevelsPanelWithinItsBorders()
+    public void MenuShowsTheSavedVolumes()
     {
         PlayerPrefs.SetFloat("soundVolume", 0.3f);
         Scenes.Register();
@@ -182,19 +182,6 @@ public class WorldTests : GameTest
         var settings = Object.FindObjectOfType<SettingsManager>();
         Assert.Equal(0.3f, settings.soundSlider.value);
         Assert.Equal(1, settings.musicSlider.value);
-
-        var panel = Object.FindObjectOfType<SwipePanelLevel>();
-        Input.mousePosition = new Vector3(640, 360, 0);
-        panel.SetActiveSwipe(true);
-        Input.mousePosition = new Vector3(340, 360, 0);
-        Engine.Run(0.5f);
-        Assert.InRange(panel.transform.position.x, -300, -100);
-        Input.mousePosition = new Vector3(-2000, 360, 0);
-        Engine.Run(1);
-        Assert.Equal(-640, panel.transform.position.x);
-        Input.mousePosition = new Vector3(4000, 360, 0);
-        Engine.Run(2);
-        Assert.Equal(640, panel.transform.position.x);
     }
 
     [Fact]
@@ -248,23 +235,34 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void SimpleSwipeGivesThePointersDeltaUntilReleased()
+    public void SwipeGivesThePointersDeltaAndDragsTheLevelsPanelWithinItsBorders()
     {
-        SimpleSwipe swipe = null;
-        Scene(() => swipe = new GameObject("Swipe", typeof(SimpleSwipe)).GetComponent<SimpleSwipe>());
-        Input.mousePosition = new Vector3(100, 100, 0);
+        Scenes.Register();
+        SceneManager.LoadScene(0);
+        var panel = Object.FindObjectOfType<SwipePanelLevel>();
+        var swipe = new GameObject("Swipe", typeof(SimpleSwipe)).GetComponent<SimpleSwipe>();
+        Input.mousePosition = new Vector3(640, 360, 0);
         Input.SetMouseButton(0, true);
+        panel.SetActiveSwipe(true);
         Engine.Frame(0.1f);
         Assert.Equal(0, swipe.dx);
-        Input.mousePosition = new Vector3(130, 80, 0);
+        Input.mousePosition = new Vector3(340, 380, 0);
         Engine.Frame(0.1f);
-        Assert.Equal(3, swipe.dx, 4);
-        Assert.Equal(-2, swipe.dy, 4);
+        Assert.Equal(-30, swipe.dx, 4);
+        Assert.Equal(2, swipe.dy, 4);
+        Engine.Run(0.4f);
+        Assert.InRange(panel.transform.position.x, -300, -100);
 
         Input.SetMouseButton(0, false);
         Engine.Frame(0.1f);
         Assert.Equal(0, swipe.dx);
         Assert.False(swipe.isOn);
+        Input.mousePosition = new Vector3(-2000, 360, 0);
+        Engine.Run(1);
+        Assert.Equal(-640, panel.transform.position.x);
+        Input.mousePosition = new Vector3(4000, 360, 0);
+        Engine.Run(2);
+        Assert.Equal(640, panel.transform.position.x);
     }
 
     [Fact]

@@ -66,6 +66,11 @@ public static class Scenes
         return go;
     }
 
+    static GameObject NewCanvas()
+    {
+        return New("Canvas", null, Vector3.zero, typeof(RectTransform), typeof(GameManager), typeof(UIController));
+    }
+
     /// <summary>
     /// The GameManager on the canvas with its UIController and the shop; panels are listed by state.
     /// </summary>
@@ -122,7 +127,7 @@ public static class Scenes
         var player = NewPlayer();
         player.rb.isKinematic = true;
         New("Attack", player.transform, Vector3.zero, typeof(AttackAbility)).GetComponent<AttackAbility>().perLevelDamage = new float[] { 10, 20, 30, 40 };
-        BuildCanvas(player, New("Canvas", null, Vector3.zero, typeof(RectTransform), typeof(GameManager), typeof(UIController)));
+        BuildCanvas(player, NewCanvas());
 
         var settings = New("Settings", null, Vector3.zero, typeof(SettingsManager)).GetComponent<SettingsManager>();
         settings.soundSlider = Add<Slider>("Sound", settings.transform);
@@ -141,7 +146,7 @@ public static class Scenes
         camera.tag = "MainCamera";
 
         var player = NewPlayer();
-        var canvas = New("Canvas", null, Vector3.zero, typeof(RectTransform), typeof(GameManager), typeof(UIController));
+        var canvas = NewCanvas();
         var hud = Panel("Game panel", canvas.transform);
         var trigger = Box("Trigger", player.transform, Vector3.zero, new Vector3(0, 0.5f, 1), new Vector3(2, 2, 3), typeof(PlayerTriggerCollider));
         trigger.GetComponent<BoxCollider>().isTrigger = true;

@@ -191,9 +191,7 @@ namespace LANRIDOR{
 
 			SetGameState (GameState.Win);
 
-			// The stored total gains the level points, but the in-memory scores field is not
-			// updated here.
-			PlayerPrefs.SetInt ("scores", PlayerPrefs.GetInt ("scores") + ScoresOnCurrentLevel);
+			AddMoney (ScoresOnCurrentLevel);
 
 			// starsEnabled and starsDisabled must each hold at least three entries; the second
 			// loop always touches indices up to 2.

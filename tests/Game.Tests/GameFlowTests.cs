@@ -76,6 +76,9 @@ public class GameFlowTests : GameTest
         Assert.Equal(0, Time.timeScale);
         Assert.Contains("no ad shown for \"win\"", log);
         Assert.Equal(10 + points, PlayerPrefs.GetInt("scores"));
+        Assert.Equal((10 + points).ToString(), UIController.Instance.moneyText.text);
+        Assert.True(Manager.Buy(10));
+        Assert.Equal(points, PlayerPrefs.GetInt("scores"));
         Assert.Equal(bestAfter, PlayerPrefs.GetInt("levelStars0"));
         Assert.Equal(stars, Manager.starsEnabled.Count(s => s.activeSelf));
         Assert.Equal(3 - stars, Manager.starsDisabled.Count(s => s.activeSelf));

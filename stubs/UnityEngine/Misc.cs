@@ -117,8 +117,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; }
-        public static int height { get; set; }
+        public static int width { get; set; } = 1280;
+        public static int height { get; set; } = 720;
     }
 
     public class Camera : Behaviour

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: plain physics. Colliders are axis-aligned boxes (rotation is
-// ignored); bodies fall under gravity and rest on what they fall onto; triggers send their
-// messages; rays hit the nearest box.
+// ignored); bodies fall under gravity, rest on what they fall onto or end a step a little inside,
+// and friction stops them there; triggers send their messages; rays hit the nearest box.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,11 +30,11 @@ namespace UnityEngine
         public float mass = 1;
         public RigidbodyConstraints constraints;
 
-        /// <summary>A force for one fixed step, away from the point, falling off to 0 at the radius.</summary>
+        /// <summary>A force for one fixed step, away from the point, falling off to 0 at the radius; none on a kinematic body.</summary>
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
         {
             var away = transform.position - explosionPosition;
-            if (away.magnitude < explosionRadius)
+            if (!isKinematic && away.magnitude < explosionRadius)
             {
                 velocity += away.normalized * explosionForce * (1 - away.magnitude / explosionRadius) / mass * Time.fixedDeltaTime;
             }
@@ -174,8 +174,12 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var colliders = Engine.components.OfType<Collider>().Where(c => c.Live).ToArray();
-            foreach (var rb in Engine.components.OfType<Rigidbody>().Where(b => !b.destroyed && !b.isKinematic && b.gameObject.activeInHierarchy).ToArray())
+            // Parents first: each body then moves by its own velocity in world space, whatever its parent body did.
+            var bodies = Engine.components.OfType<Rigidbody>().Where(b => !b.destroyed && !b.isKinematic && b.gameObject.activeInHierarchy).OrderBy(b => Depth(b.transform)).ToArray();
+            var starts = bodies.Select(b => b.transform.position).ToArray();
+            for (int i = 0; i < bodies.Length; i++)
             {
+                var rb = bodies[i];
                 if (rb.useGravity)
                 {
                     rb.velocity += gravity * dt;
@@ -184,8 +188,8 @@ namespace UnityEngine
                 if ((rb.constraints & RigidbodyConstraints.FreezePositionX) != 0) move.x = 0;
                 if ((rb.constraints & RigidbodyConstraints.FreezePositionY) != 0) move.y = 0;
                 if ((rb.constraints & RigidbodyConstraints.FreezePositionZ) != 0) move.z = 0;
-                rb.transform.position += move;
-                Rest(rb, move.y, colliders);
+                rb.transform.position = starts[i] + move;
+                Rest(rb, move.y, dt, colliders);
             }
 
             // Trigger pairs: a trigger and another collider, a body on at least one side, not the same body.
@@ -229,9 +233,18 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A body that falls into a solid collider from above rests on its top.</summary>
-        static void Rest(Rigidbody rb, float moveY, Collider[] colliders)
+        static int Depth(Transform t)
         {
+            return t.parent == null ? 0 : Depth(t.parent) + 1;
+        }
+
+        /// <summary>
+        /// A body that falls into a solid collider from above, or ends a step inside it by less below its
+        /// top than across it, rests on its top; friction (the default material's 0.6) slows its sliding there.
+        /// </summary>
+        static void Rest(Rigidbody rb, float moveY, float dt, Collider[] colliders)
+        {
+            bool resting = false;
             foreach (var own in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == rb))
             {
                 foreach (var other in colliders.Where(c => !c.isTrigger && c.attachedRigidbody != rb))
@@ -239,12 +252,20 @@ namespace UnityEngine
                     Vector3 ownMin, ownMax, otherMin, otherMax;
                     own.Box(out ownMin, out ownMax);
                     other.Box(out otherMin, out otherMax);
-                    if (moveY <= 0 && ownMin.y - moveY >= otherMax.y - 0.01f && Overlap(own, other))
+                    float up = otherMax.y - ownMin.y;
+                    float across = Math.Min(Math.Min(ownMax.x, otherMax.x) - Math.Max(ownMin.x, otherMin.x), Math.Min(ownMax.z, otherMax.z) - Math.Max(ownMin.z, otherMin.z));
+                    if (moveY <= 0 && (up + moveY <= 0.01f || up <= across) && Overlap(own, other))
                     {
-                        rb.transform.position += Vector3.up * (otherMax.y - ownMin.y);
+                        rb.transform.position += Vector3.up * up;
                         rb.velocity.y = 0;
+                        resting = true;
                     }
                 }
+            }
+            if (resting)
+            {
+                var slide = new Vector3(rb.velocity.x, 0, rb.velocity.z);
+                rb.velocity -= slide.normalized * Math.Min(slide.magnitude, 0.6f * gravity.magnitude * dt);
             }
         }
 

@@ -157,6 +157,10 @@ public class PlayerTests : GameTest
         Assert.True(move.active);
         Assert.InRange(player.transform.position.z, 3, 3.6f);
         Assert.InRange(player.transform.position.y, -0.01f, 0.01f);
+        Engine.Run(1);
+        var still = player.transform.position;
+        Engine.Run(1);
+        Assert.Equal(still, player.transform.position);
     }
 
     [Theory]
@@ -170,16 +174,18 @@ public class PlayerTests : GameTest
         if (animation == "climb") climb.Act();
         else if (animation == "sprintClimb") climb.SprintAct();
         else climb.WalkUpAct();
+        // Half a frame, so that the climb's last frame comes a little short of its end, as in play.
+        Engine.Frame(1 / 120f);
 
         Assert.True(player.animator.GetBool(animation));
         Engine.Run(duration / 2);
         Assert.False(player.GetAbility<MoveAbility>().active);
         Assert.True(player.rb.isKinematic);
         Engine.Run(duration / 2 + 0.1f);
-        Assert.Equal(new Vector3(0, 2, 20), player.transform.position);
+        Assert.Equal(20, player.transform.position.z, 1);
         Assert.True(player.GetAbility<MoveAbility>().active);
         Assert.False(player.rb.isKinematic);
-        Engine.Run(0.5f);
+        Engine.Run(1);
         Assert.Equal(2, player.transform.position.y, 2);
     }
 

@@ -129,6 +129,10 @@ public class WorldTests : GameTest
         Assert.Equal(19.8f, bodies[0].velocity.z, 2);
         Engine.Run(0.1f);
         Assert.True(bodies[0].velocity.y < 0);
+        helper.TurnOn();
+        var heights = bodies.Select(b => b.transform.position.y).ToArray();
+        Engine.Run(0.5f);
+        Assert.Equal(heights[0] - bodies[0].transform.position.y, heights[1] - bodies[1].transform.position.y, 3);
 
         loader.gameObject.SetActive(true);
         loader.ExplosionLoad(new Vector3(5, 0, 0), 1000);

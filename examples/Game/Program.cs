@@ -12,7 +12,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
-    public const string Help = "commands: axes X Y | wait SECONDS | attack | super | eat | jump | action | sprint on|off | fly on|off | up on|off | pause on|off | shop on|off | map on|off | tab N | upgrade | skin N | restart | next | menu | play | resurrect | reset | status | help | quit";
+    public const string Help = "commands: axes X Y | wait SECONDS | attack | super | eat | jump | action | sprint on|off | fly on|off | up on|off | pause on|off | shop on|off | map on|off | tab N | upgrade | skin N | restart | next | menu | play | resurrect | reset | url TEXT | sound NAME | set NAME N | look | screen | status | help | quit";
 
     public static void Main()
     {
@@ -48,6 +48,7 @@ public static class Program
         int index = numeric && numbers[0] == (int)numbers[0] ? (int)numbers[0] : -1;
         bool inGame = Application.loadedLevel == 1;
         var player = Player.Instance;
+        string rest = words.Length > 1 ? line.Trim().Substring(words[0].Length).Trim() : "";
         switch (form)
         {
             case "axes N N":
@@ -88,18 +89,31 @@ public static class Program
             case "skin N":
                 return index >= 0 && index < Scenes.skinsShop.prices.Length && Do(() => Scenes.skinsShop.Buy(index));
             case "restart":
-                return inGame && Do(Scenes.gameManager.ButtonRestart);
+                return inGame && Load(Scenes.gameManager.ButtonRestart);
             case "next":
-                return inGame && Do(Scenes.gameManager.ButtonNextLevel);
+                return inGame && Load(Scenes.gameManager.ButtonNextLevel);
             case "menu":
-                return inGame && Do(Scenes.gameManager.ButtonMainMenu);
+                return inGame && Load(Scenes.gameManager.ButtonMainMenu);
             case "play":
                 // The menu's level button.
-                return !inGame && Do(() => Application.LoadLevel("Game"));
+                return !inGame && Load(() => Application.LoadLevel("Game"));
             case "resurrect":
                 return inGame && Do(Scenes.gameManager.Resurrect);
             case "reset":
                 return Do(Scenes.gameManager.ResetProgress);
+            case "url ?":
+                return Do(() => Scenes.gameManager.OpenGameURL(rest));
+            case "sound ?":
+                return Do(() => { Scenes.gameManager.SoundPlay(rest); Console.WriteLine(rest + " plays."); });
+            case "set ?":
+                // The saved settings that the full game's menu writes, such as MissionsMode and difficulty.
+                int value;
+                return words.Length == 3 && int.TryParse(words[2], out value) && Do(() => PlayerPrefs.SetInt(words[1], value));
+            case "look":
+                return inGame && Do(Look);
+            case "screen":
+                Show(Scenes.gameManager.transform, "");
+                return true;
             case "status":
             case "help":
                 return true;
@@ -107,10 +121,72 @@ public static class Program
         return false;
     }
 
+    /// <summary>As the engine does, an exception thrown by a handler goes to the log and the game goes on.</summary>
     static bool Do(Action handler)
     {
-        handler();
+        try
+        {
+            handler();
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
         return true;
+    }
+
+    /// <summary>A handler that loads a scene, then one frame, as at the start, so that the started scene shows.</summary>
+    static bool Load(Action handler)
+    {
+        Do(handler);
+        Engine.Frame(1 / 60f);
+        return true;
+    }
+
+    /// <summary>The live objects that GamePrefabs spawned and the track's obstacles, nearest first.</summary>
+    static void Look()
+    {
+        var from = Player.Instance.transform.position;
+        var seen = GamePrefabs.Instance.items.SelectMany(i => i.container.Childs()).Concat(Track.Instance.GetComponentsInChildren<Obstacle>().Select(o => o.transform));
+        foreach (var t in seen.Where(t => t).OrderBy(t => Vector3.Distance(t.position, from)))
+        {
+            Console.WriteLine("{0} at {1}, {2} m away", t.name, t.position, Vector3.Distance(t.position, from).ToString("0.0", CultureInfo.InvariantCulture));
+        }
+    }
+
+    /// <summary>The canvas's active objects: a Text's text while shown, an Image's or a Bar's fill, a greyed Button.</summary>
+    static void Show(Transform t, string indent)
+    {
+        if (!t.gameObject.activeSelf)
+        {
+            return;
+        }
+        var line = indent + t.name;
+        var text = t.GetComponent<Text>();
+        if (text != null && !string.IsNullOrEmpty(text.text) && text.color.a > 0)
+        {
+            line += " \"" + text.text + "\"";
+        }
+        var image = t.GetComponent<Image>();
+        if (image != null)
+        {
+            line += " fill=" + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
+        }
+        var bar = t.GetComponent<Bar>();
+        if (bar != null)
+        {
+            line += " fill=" + bar.Fill;
+        }
+        var button = t.GetComponent<Button>();
+        if (button != null && !button.interactable)
+        {
+            line += " (greyed)";
+        }
+        Console.WriteLine(line);
+        foreach (var child in t.Childs())
+        {
+            Show(child, indent + "  ");
+        }
     }
 
     static bool Press(ActiveAbility ability)
@@ -123,7 +199,7 @@ public static class Program
     {
         if (button.gameObject.activeInHierarchy && button.interactable)
         {
-            handler();
+            Do(handler);
         }
         else
         {

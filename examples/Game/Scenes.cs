@@ -161,6 +161,7 @@ public static class Scenes
         var sprint = New("Sprint", player.transform, Vector3.zero, typeof(SprintAbility)).GetComponent<SprintAbility>();
         sprint.perLevelSpeedMultipliers = new[] { 1.5f, 2f, 2.5f };
         sprint.button = button("Sprint");
+        sprint.enduranceDecrease = 20;
         var endurance = New("Endurance", player.transform, Vector3.zero, typeof(Endurance)).GetComponent<Endurance>();
         endurance.lowValue = 20;
         endurance.statBar = Bar("Endurance bar", hud.transform);
@@ -231,15 +232,20 @@ public static class Scenes
         var prefabs = New("Prefabs", null, Vector3.zero);
         prefabs.SetActive(false);
         var missions = New("Missions", null, Vector3.zero, typeof(MissionManager)).GetComponent<MissionManager>();
-        missions.availableTasks = new[] { TaskType.Eat, TaskType.KillPeacefulAnimal, TaskType.KillPredator };
+        missions.availableTasks = new[] { TaskType.Eat, TaskType.KillPeacefulAnimal, TaskType.KillPredator, TaskType.KillBoss };
         missions.missionName = Add<Text>("Mission", hud.transform);
         missions.pauseMissionName = Add<Text>("Mission", pause.transform);
         missions.timer = Add<Text>("Timer", hud.transform);
-        var log = Box("Log", prefabs.transform, Vector3.zero, new Vector3(0, -1, 0), new Vector3(4, 2, 2), typeof(Obstacle), typeof(ActionParkour));
-        log.GetComponent<Obstacle>().endPos = New("End", log.transform, new Vector3(0, -2, 3)).transform;
-        var level1 = Level(missions.transform, "Level 1", 0, 120, log);
+        var obstacles = new[]
+        {
+            ObstaclePrefab(prefabs.transform, "Log", ActionParkour.Type.Climb, new Vector3(0, 2, 20), new Vector3(4, 2, 2)),
+            ObstaclePrefab(prefabs.transform, "Stump", ActionParkour.Type.Jump, new Vector3(0, 0.5f, 27), new Vector3(4, 0.5f, 1)),
+            ObstaclePrefab(prefabs.transform, "Fence", ActionParkour.Type.Overjump, new Vector3(0, 1, 35), new Vector3(4, 1, 0.5f)),
+            ObstaclePrefab(prefabs.transform, "Rock", ActionParkour.Type.WalkUp, new Vector3(0, 1, 48), new Vector3(4, 1, 2))
+        };
+        var level1 = Level(missions.transform, "Level 1", 0, 120, obstacles);
         level1.tasks = new List<Task> { new Task(TaskType.Eat, 0), new Task(TaskType.KillPeacefulAnimal, 0), new Task(TaskType.CompleteTrack, 0) { name = "Reach the finish" } };
-        Level(missions.transform, "Level 2", 50, 90, log).generate = true;
+        Level(missions.transform, "Level 2", 50, 90, obstacles).generate = true;
 
         var spawner = New("Game prefabs", null, Vector3.zero, typeof(GamePrefabs)).GetComponent<GamePrefabs>();
         var berry = Box("Berry", prefabs.transform, Vector3.zero, new Vector3(0, 0.5f, 0), Vector3.one);
@@ -253,7 +259,16 @@ public static class Scenes
         };
     }
 
-    static Mission Level(Transform parent, string name, float x, float maxTime, GameObject obstacle)
+    /// <summary>An obstacle prefab that stands on the ground below its point on the track; its end is past its far side.</summary>
+    static GameObject ObstaclePrefab(Transform prefabs, string name, ActionParkour.Type type, Vector3 point, Vector3 size)
+    {
+        var go = Box(name, prefabs, point, new Vector3(0, -size.y / 2, 0), size, typeof(Obstacle), typeof(ActionParkour));
+        go.GetComponent<ActionParkour>().type = type;
+        go.GetComponent<Obstacle>().endPos = New("End", go.transform, new Vector3(0, -point.y, size.z / 2 + 2)).transform;
+        return go;
+    }
+
+    static Mission Level(Transform parent, string name, float x, float maxTime, GameObject[] obstacles)
     {
         var mission = New(name, parent, Vector3.zero, typeof(Mission)).GetComponent<Mission>();
         var track = New("Track", mission.transform, new Vector3(x, 0, 0), typeof(Track)).GetComponent<Track>();
@@ -265,7 +280,7 @@ public static class Scenes
         track.cameraEndPoint = New("Camera end", track.transform, new Vector3(0, 5, 54)).transform;
         track.finishLine = Box("Finish line", track.transform, new Vector3(0, 0, 60), Vector3.zero, new Vector3(10, 4, 1), typeof(Animator));
         track.finishLine.GetComponent<BoxCollider>().isTrigger = true;
-        track.obstacles = new[] { new Track.ObstaclePrefab { prefab = obstacle, positions = new[] { New("Obstacle point", track.transform, new Vector3(0, 2, 20)).transform } } };
+        track.obstacles = Array.ConvertAll(obstacles, o => new Track.ObstaclePrefab { prefab = o, positions = new[] { New(o.name + " point", track.transform, o.transform.localPosition).transform } });
         return mission;
     }
 

@@ -108,7 +108,7 @@ public class PlayerTests : GameTest
         Program.Run("sprint on");
         Assert.Equal(1.5f, move.speedMultiplyer);
         Engine.Run(1.01f);
-        Assert.Equal(95, endurance.Value, 1);
+        Assert.Equal(80, endurance.Value, 1);
 
         endurance.Value = 4.7f;
         Assert.Equal(0.75f, move.speedMultiplyer);

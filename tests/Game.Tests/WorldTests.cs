@@ -294,7 +294,9 @@ public class WorldTests : GameTest
     public void TrackPlacesItsObstaclesUnderItself()
     {
         LoadGame();
-        var obstacle = Assert.Single(Track.Instance.GetComponentsInChildren<Obstacle>());
+        var obstacles = Track.Instance.GetComponentsInChildren<Obstacle>();
+        Assert.Equal(4, obstacles.Length);
+        var obstacle = obstacles[0];
         Assert.Same(Track.Instance.transform, obstacle.transform.parent);
         Assert.Equal(new Vector3(0, 2, 20), obstacle.transform.position);
         Assert.Same(obstacle.transform, obstacle.endPos.parent);

@@ -19,7 +19,7 @@ public class ActionAbility : Ability {
 	void Update() {
 
 		// Buttons use the same threshold as Act, so a disabled button matches a refused action.
-		if (endurance.Value < enduranceCost) {
+		if (endurance != null && endurance.Value < enduranceCost) {
 			foreach (var button in buttons) {
 				button.interactable = false;
 			}

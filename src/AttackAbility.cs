@@ -74,6 +74,11 @@ public class AttackAbility : ActiveAbility {
 	{
 		base.Act();
 
+		if (!CheckEndurance())
+		{
+			return;
+		}
+
         foreach (var item in trigger.collidedObjects)
 		{
 			if (item != null)
@@ -137,7 +142,7 @@ public class AttackAbility : ActiveAbility {
 
 		if (endurance != null)
 		{
-			endurance.Change(-5);
+			endurance.Change(-enduranceCost);
 		}
 	}
 

@@ -43,11 +43,17 @@ public class ClimbAbility : Ability {
 	}
 
 	public void SprintAct() {
+		if (!active)
+			return;
+
 		animal.animator.SetTrigger("sprintClimb");
 		climbCoroutine = StartCoroutine(ClimbCoroutine(sprintDuration));
 	}
 
 	public void WalkUpAct() {
+		if (!active)
+			return;
+
 		animal.animator.SetTrigger("walkUp");
 		climbCoroutine = StartCoroutine(ClimbCoroutine(walkUpDuration));
 	}
@@ -60,6 +66,12 @@ public class ClimbAbility : Ability {
 	bool wasKinematic;
 
 	IEnumerator ClimbCoroutine(float totalDuration) {
+		// StartCoroutine runs this part before it returns the new handle, so a climb still running
+		// is stopped here and its kinematic flag is back before this one saves it.
+		if (climbCoroutine != null) {
+			StopClimbCoroutine();
+		}
+
 		move.AddDeactivator(this);
 
 		// Saved so StopClimbCoroutine can restore the previous state rather than forcing it false.
@@ -96,6 +108,7 @@ public class ClimbAbility : Ability {
 	void StopClimbCoroutine() {
 		if (climbCoroutine != null) {
 			StopCoroutine(climbCoroutine);
+			climbCoroutine = null;
 		}
 
 		move.RemoveDeactivator(this);

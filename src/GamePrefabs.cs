@@ -127,13 +127,14 @@ public class GamePrefabs : MonoBehaviour {
             {
                 if (spawned[checkIndex].go == null)
                 {
+                    usefulPoints.Add(spawned[checkIndex].point);
                     if (keepCount)
                     {
-                        // The replacement is picked before the dead item's point goes back into
-                        // the pool, so it always lands somewhere else.
-                        SpawnItem(usefulPoints.RandomItem());
+                        // The dead item's point is last in the pool and the replacement is picked
+                        // from the points before it, so it lands somewhere else while another
+                        // point is free.
+                        SpawnItem(usefulPoints[Random.Range(0, usefulPoints.Count - 1)]);
                     }
-                    usefulPoints.Add(spawned[checkIndex].point);
                     spawned.RemoveAt(checkIndex);
                     // Stepping back offsets the increment below, so after RemoveAt the entry that
                     // moved into this slot gets checked next.

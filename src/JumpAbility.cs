@@ -31,7 +31,7 @@ public class JumpAbility : ActiveAbility
     {
         base.Act();
         StartCoroutine(JumpCoroutine());
-        endurance.Value -= 10;
+        if (endurance != null) endurance.Value -= 10;
         animal.animator.SetTrigger("jump");
     }
 

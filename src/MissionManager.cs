@@ -133,7 +133,7 @@ public class MissionManager : MonoBehaviour {
     {
         Color color = Color.white;
         missionName.color = color;
-        yield return new WaitForSeconds(3f);
+        yield return new WaitForSecondsRealtime(3f);
         float startTime = Time.realtimeSinceStartup;
         while (startTime + 1f > Time.realtimeSinceStartup)
         {

@@ -49,7 +49,7 @@ public class OverjumpAbility : Ability
             return;
         }
         animal.animator.SetTrigger("overjump");
-        StartCoroutine(OverjumpCoroutine());
+        overjumpCoroutine = StartCoroutine(OverjumpCoroutine());
     }
 
     protected override void OnDeactivate()
@@ -62,6 +62,12 @@ public class OverjumpAbility : Ability
 
     IEnumerator OverjumpCoroutine()
     {
+        // StartCoroutine runs this part before it returns the new handle, so a jump still running
+        // is stopped here and its kinematic flag is back before this one saves it.
+        if (overjumpCoroutine != null)
+        {
+            StopOverjumpCoroutine();
+        }
         // Movement is switched off and the body made kinematic so velocity and physics don't fight
         // the scripted position. The old kinematic flag is kept so it can be restored.
         move.AddDeactivator(this);
@@ -71,8 +77,7 @@ public class OverjumpAbility : Ability
         Obstacle targetObstacle = obstacles.LastItem();
         float t = Time.time;
         var startPos = animal.transform.position;
-        // Vector3.Lerp clamps progress to 1, so a last frame that overshoots still lands on the
-        // target.
+        // The last frame in the loop can come before the end, so the target is set after it.
         while (t + toTopDuration >= Time.time)
         {
             float progress = (Time.time - t) / toTopDuration;
@@ -81,6 +86,7 @@ public class OverjumpAbility : Ability
             animal.transform.forward = Vector3.Lerp(animal.transform.forward, targetObstacle.transform.forward, Time.deltaTime * 2);
             yield return 0;
         }
+        animal.transform.position = targetObstacle.transform.position;
 
         t = Time.time;
         startPos = animal.transform.position;
@@ -90,6 +96,7 @@ public class OverjumpAbility : Ability
             animal.transform.position = Vector3.Lerp(startPos, targetObstacle.endPos.position, progress);
             yield return 0;
         }
+        animal.transform.position = targetObstacle.endPos.position;
         // This is also reached through OnDeactivate, so an interrupted jump still restores
         // movement and the kinematic flag.
         StopOverjumpCoroutine();
@@ -100,6 +107,7 @@ public class OverjumpAbility : Ability
         if (overjumpCoroutine != null)
         {
             StopCoroutine(overjumpCoroutine);
+            overjumpCoroutine = null;
         }
         move.RemoveDeactivator(this);
         animal.rb.isKinematic = wasKinematic;

@@ -12,9 +12,6 @@ public class SettingsManager : MonoBehaviour
             if (instance == null)
             {
                 instance = FindObjectOfType<SettingsManager>();
-                // The found instance is set back to null right away, so Instance always returns
-                // null.
-                instance = null;
             }
             return instance;
         }

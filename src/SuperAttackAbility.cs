@@ -45,7 +45,7 @@ public class SuperAttackAbility : ActiveAbility
             {
                 if (item == null)
                 {
-                    return;
+                    continue;
                 }
                 Animal enemy = item.GetComponent<Animal>();
                 // Check if it is enemy

@@ -56,6 +56,7 @@ public class Task
     public void ResetProgress()
     {
         progress = 0;
+        completed = false;
     }
 
 
@@ -69,6 +70,7 @@ public class Task
         MissionManager.Instance.SetProgress(name, progress.ToString() + "/" + neededProgress.ToString());
         if (progress >= neededProgress)
         {
+            completed = true;
             Mission.Instance.NextTask();
             return true;
         }

@@ -308,8 +308,10 @@ namespace UnityEngine
                 return false;
             }
             var wait = co.routine.Current as WaitForSeconds;
+            var realtimeWait = co.routine.Current as WaitForSecondsRealtime;
             co.resumeFrame = Time.frameCount + 1;
             co.resumeTime = wait == null ? 0 : Time.time + wait.seconds;
+            co.resumeRealtime = realtimeWait == null ? 0 : Time.realtimeSinceStartup + realtimeWait.seconds;
             return true;
         }
 
@@ -317,7 +319,7 @@ namespace UnityEngine
         {
             foreach (var co in coroutines.ToArray())
             {
-                if (!co.stopped && !co.owner.destroyed && Time.frameCount >= co.resumeFrame && Time.time >= co.resumeTime)
+                if (!co.stopped && !co.owner.destroyed && Time.frameCount >= co.resumeFrame && Time.time >= co.resumeTime && Time.realtimeSinceStartup >= co.resumeRealtime)
                 {
                     co.stopped |= !Advance(co);
                 }

@@ -249,6 +249,7 @@ namespace UnityEngine
         internal bool stopped;
         internal int resumeFrame;
         internal float resumeTime;
+        internal float resumeRealtime;
     }
 
     public class WaitForSeconds
@@ -256,6 +257,16 @@ namespace UnityEngine
         internal float seconds;
 
         public WaitForSeconds(float seconds)
+        {
+            this.seconds = seconds;
+        }
+    }
+
+    public class WaitForSecondsRealtime
+    {
+        internal float seconds;
+
+        public WaitForSecondsRealtime(float seconds)
         {
             this.seconds = seconds;
         }

@@ -171,9 +171,8 @@ public class PlayerTests : GameTest
     {
         var player = NearLog();
         var climb = player.GetAbility<ClimbAbility>();
-        if (animation == "climb") climb.Act();
-        else if (animation == "sprintClimb") climb.SprintAct();
-        else climb.WalkUpAct();
+        System.Action act = animation == "climb" ? climb.Act : animation == "sprintClimb" ? (System.Action)climb.SprintAct : climb.WalkUpAct;
+        act();
         // Half a frame, so that the climb's last frame comes a little short of its end, as in play.
         Engine.Frame(1 / 120f);
 
@@ -187,6 +186,13 @@ public class PlayerTests : GameTest
         Assert.False(player.rb.isKinematic);
         Engine.Run(1);
         Assert.Equal(2, player.transform.position.y, 2);
+
+        // A second climb while one runs takes over, and the body is free again at its end.
+        act();
+        act();
+        Engine.Run(duration + 0.1f);
+        Assert.False(player.rb.isKinematic);
+        Assert.True(player.GetAbility<MoveAbility>().active);
     }
 
     [Fact]
@@ -194,12 +200,14 @@ public class PlayerTests : GameTest
     {
         var player = NearLog();
         player.GetAbility<OverjumpAbility>().Act();
+        player.GetAbility<OverjumpAbility>().Act();
         Assert.True(player.animator.GetBool("overjump"));
         Engine.Run(0.25f);
         Assert.Equal(new Vector3(0, 1, 18.75f), player.transform.position);
         Engine.Run(0.9f);
         Assert.Equal(new Vector3(0, 0, 23), player.transform.position);
         Assert.True(player.GetAbility<MoveAbility>().active);
+        Assert.False(player.rb.isKinematic);
     }
 
     [Theory]
@@ -241,6 +249,30 @@ public class PlayerTests : GameTest
         Assert.Equal(29, endurance.Value);
     }
 
+    [Fact]
+    public void ActionIsFreeForAnAnimalWithoutEndurance()
+    {
+        ActionAbility action = null;
+        Scene(() =>
+        {
+            var animal = Scenes.New("Animal", null, Vector3.zero, typeof(Animal), typeof(Rigidbody), typeof(Animator)).GetComponent<Animal>();
+            animal.rb = animal.GetComponent<Rigidbody>();
+            animal.rb.useGravity = false;
+            animal.animator = animal.GetComponent<Animator>();
+            Scenes.New("Move", animal.transform, Vector3.zero, typeof(MoveAbility));
+            var jump = Scenes.New("Jump", animal.transform, Vector3.zero, typeof(JumpAbility)).GetComponent<JumpAbility>();
+            jump.heightCurve = jump.lengthCurve = new AnimationCurve(new Keyframe(0, 1));
+            action = Scenes.New("Action", animal.transform, Vector3.zero, typeof(ActionAbility)).GetComponent<ActionAbility>();
+            action.trigger = Scenes.New("Trigger", animal.transform, Vector3.zero, typeof(PlayerTriggerCollider)).GetComponent<PlayerTriggerCollider>();
+            action.buttons = new[] { Scenes.Add<UnityEngine.UI.Button>("Action", null) };
+            action.buttons[0].interactable = false;
+        });
+        Engine.Frame(1 / 60f);
+        Assert.True(action.buttons[0].interactable);
+        action.Act();
+        Assert.True(action.animal.animator.GetBool("jump"));
+    }
+
     [Theory]
     [InlineData("Deer", 25, TaskType.KillPeacefulAnimal)]
     [InlineData("Wolf", 50, TaskType.KillPredator)]
@@ -252,12 +284,21 @@ public class PlayerTests : GameTest
         Mission.Instance.tasks[0].Activate();
         var attack = player.GetAbility<AttackAbility>();
         var enemy = Spawned(prefab).GetComponent<Health>();
+        var endurance = player.GetAbility<Endurance>();
         StepTo(player, enemy);
+        attack.enduranceCost = 8;
         Program.Run("attack");
         Assert.Equal(enemy.maxValue - 10, enemy.Value);
         Assert.True(attack.enemyHealthBar.gameObject.activeSelf);
         Assert.Equal(0.3f, player.GetAbility<MoveAbility>().delay, 3);
-        Assert.Equal(95, player.GetAbility<Endurance>().Value);
+        Assert.Equal(92, endurance.Value);
+
+        // Below the cost the attack is refused.
+        endurance.Value = 7;
+        Program.Run("attack");
+        Assert.Equal(enemy.maxValue - 10, enemy.Value);
+        Assert.Equal(7, endurance.Value);
+        endurance.Value = 100;
 
         attack.damage = 100;
         Program.Run("attack");
@@ -275,6 +316,10 @@ public class PlayerTests : GameTest
         var player = LoadGame();
         var super = player.GetAbility<SuperAttackAbility>();
         var bear = Spawned("Bear").GetComponent<Health>();
+        // A destroyed animal stays in the trigger's list before the bear.
+        StepTo(player, Spawned("Deer"));
+        Object.Destroy(Spawned("Deer").gameObject);
+        Engine.Frame(1 / 60f);
         StepTo(player, bear);
         Assert.True(super.button.gameObject.activeSelf);
         super.level = 1;

@@ -47,6 +47,22 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void GamePrefabsRespawnOnTheFreedPointWhenEveryPointIsUsed()
+    {
+        GamePrefabs.GameItem item = null;
+        Scene(() =>
+        {
+            item = new GamePrefabs.GameItem { name = "Rock", tag = "", items = new[] { Prefab("Rock") }, keepCount = true };
+            item.pointsContainer = Scenes.New("Points", null, Vector3.zero).transform;
+            Scenes.New("Point", item.pointsContainer, Vector3.forward);
+            Scenes.New("Game prefabs", null, Vector3.zero, typeof(GamePrefabs)).GetComponent<GamePrefabs>().items = new[] { item };
+        });
+        Object.Destroy(item.container.GetChild(0).gameObject);
+        Engine.Run(0.1f);
+        Assert.Equal(Vector3.forward, Assert.Single(item.container.Childs()).position);
+    }
+
+    [Fact]
     public void WorldInitCreatesItsPrefabsAndKeepsPersistentOnesOnce()
     {
         GameObject persistent = Prefab("Persistent"), plain = Prefab("Plain"), random = Prefab("Random");
@@ -184,6 +200,7 @@ public class WorldTests : GameTest
         Scenes.Register();
         SceneManager.LoadScene(0);
         var settings = Object.FindObjectOfType<SettingsManager>();
+        Assert.Same(settings, SettingsManager.Instance);
         Assert.Equal(0.3f, settings.soundSlider.value);
         Assert.Equal(1, settings.musicSlider.value);
     }
@@ -222,8 +239,6 @@ public class WorldTests : GameTest
         {
             zoom = Scenes.Add<PinchZoom>("Map", null);
             zoom.scrollRect = zoom.gameObject.AddComponent<ScrollRect>();
-            zoom.minZoom = 0.5f;
-            zoom.maxZoom = 2;
             ((RectTransform)zoom.transform).anchoredPosition = new Vector2(100, 0);
         });
         Input.SetTouches(new Touch { position = new Vector2(500, 360), deltaPosition = new Vector2(-54, 0) },
@@ -232,6 +247,12 @@ public class WorldTests : GameTest
         Assert.Equal(1.0421875f, zoom.transform.localScale.x, 5);
         Assert.Equal(104.21875f, ((RectTransform)zoom.transform).anchoredPosition.x, 3);
         Assert.False(zoom.scrollRect.enabled);
+
+        // Fingers moving closer scale down to minZoom and no further.
+        Input.SetTouches(new Touch { position = new Vector2(500, 360), deltaPosition = new Vector2(100, 0) },
+            new Touch { position = new Vector2(780, 360), deltaPosition = new Vector2(-100, 0) });
+        Engine.Frame(1 / 60f);
+        Assert.Equal(1, zoom.transform.localScale.x);
 
         Input.SetTouches();
         Engine.Frame(1 / 60f);

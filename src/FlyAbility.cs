@@ -65,28 +65,28 @@ public class FlyAbility : MoveAbility {
 		var flyVector = animal.transform.forward.XZ();
 
 		// Forward travel stays in the XZ plane. Height changes only through moveDirection.y.
-		var vertical = flyVector.normalized * currentFlySpeed * moveSpeed;
-		var horizontal = Vector3.up * move.moveDirection.y * flySpeed;
-		var moveVec = (vertical + horizontal) * refreshTime * speedMultiplyer;
+		var forwardMove = flyVector.normalized * currentFlySpeed * moveSpeed;
+		var verticalMove = Vector3.up * move.moveDirection.y * flySpeed;
+		var moveVec = (forwardMove + verticalMove) * refreshTime * speedMultiplyer;
 
 		animal.transform.position += moveVec;
 		animal.transform.eulerAngles += Vector3.up * move.moveDirection.x * rotateSpeed * refreshTime;
 
-		var itd = animal.transform.eulerAngles;
+		var angles = animal.transform.eulerAngles;
 		// Euler angles read back as 0 to 360. For example, 350 becomes -10 so the lerp tilts the
 		// short way.
-		if (itd.x > 180) {
-			itd.x -= 360;
+		if (angles.x > 180) {
+			angles.x -= 360;
 		}
-		if (itd.z > 180) {
-			itd.z -= 360;
+		if (angles.z > 180) {
+			angles.z -= 360;
 		}
 
 		// Tilt target: pitch and roll up to rotateAngles against the input, with yaw kept.
-		var ttt = Vector3.Lerp(itd, animal.transform.eulerAngles.Y()
+		var tiltedAngles = Vector3.Lerp(angles, animal.transform.eulerAngles.Y()
 			- Vector3.right * move.moveDirection.y * rotateAngles 
 			- Vector3.forward * move.moveDirection.x * rotateAngles, refreshTime * 4);
-		animal.transform.eulerAngles = ttt;
+		animal.transform.eulerAngles = tiltedAngles;
 	}
 
 	protected override void OnDeactivate() {

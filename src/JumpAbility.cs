@@ -49,10 +49,10 @@ public class JumpAbility : ActiveAbility
             animal.rb.velocity = animal.transform.forward * lengthCurve.Evaluate(progress) + animal.transform.up * heightCurve.Evaluate(progress);
             yield return 0;
         }
-        StopClimbCoroutine();
+        StopJumpCoroutine();
     }
 
-    private void StopClimbCoroutine()
+    private void StopJumpCoroutine()
     {
         if (jumpCoroutine != null) StopCoroutine(jumpCoroutine);
         move.RemoveDeactivator(this);

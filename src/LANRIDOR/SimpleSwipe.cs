@@ -18,8 +18,8 @@ namespace LANRIDOR
         float mouseCurrY;
         float mousePrevY;
 
-        bool b;
-        float dt;
+        bool isSampling;
+        float sampleTimeLeft;
         public void SetIsOn(bool b)
         {
             isOn = b;
@@ -41,9 +41,9 @@ namespace LANRIDOR
                 if (Input.GetMouseButtonDown(0))
                 {
                     // A large countdown keeps sampling active for the whole press; sampling stops
-                    // only once dt goes below zero.
-                    dt = 1000f;
-                    b = true;
+                    // only once sampleTimeLeft goes below zero.
+                    sampleTimeLeft = 1000f;
+                    isSampling = true;
                     dy = 0;
                     mouseCurrX = Input.mousePosition.x;
                     mousePrevX = mouseCurrX;
@@ -59,19 +59,19 @@ namespace LANRIDOR
                     dx = 0;
                 }
 
-                if (dt < 0)
+                if (sampleTimeLeft < 0)
                 {
-                    dt = 0;
-                    b = false;
+                    sampleTimeLeft = 0;
+                    isSampling = false;
                 }
                 else
                 {
                     if (isUnscaledDeltaTime)
-                        dt -= Time.unscaledDeltaTime;
+                        sampleTimeLeft -= Time.unscaledDeltaTime;
                     else
-                        dt -= Time.deltaTime;
+                        sampleTimeLeft -= Time.deltaTime;
 
-                    if (b)
+                    if (isSampling)
                     {
                         mousePrevX = mouseCurrX;
                         mouseCurrX = Input.mousePosition.x;

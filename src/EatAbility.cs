@@ -36,7 +36,6 @@ public class EatAbility : ActiveAbility {
 
 		if (food != null && isEating == true) {
 			animal.animator.SetTrigger("eating");
-			var p = food.progress;
 			var bite = food.Eat(this, eatSpeed * Time.deltaTime);
 			if (food != null && bite > 0) {
 				UIController.Instance.ShowProgress(buttonSprite, food.progress, 1f, false);

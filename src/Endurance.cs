@@ -16,9 +16,8 @@ public class Endurance : StatAbility
     public override void Act()
     {
         base.Act();
-        float enduranceRestoreCoef = regenRate;
         // With refreshTime 0.1, each tick adds 10 * 0.1 = 1.
-        Value += enduranceRestoreCoef * refreshTime;
+        Value += regenRate * refreshTime;
     }
 
     public void Change(float change)

@@ -110,13 +110,11 @@ public class MecanimHelper : MonoBehaviour {
 		// Чекаємо певний проміжок часу
 		yield return new WaitForSeconds(time);
 
-		AnimToSet anim = animToSet;
-
 		// Якщо вказівник не нульовий (анімація присутня), передаємо дані
-		if (anim.animator != null) {
+		if (animToSet.animator != null) {
 			// A destroyed Animator compares equal to null here, so an object removed during the
 			// wait is skipped.
-			anim.animator.SetBool(anim.name, anim.boolValue);
+			animToSet.animator.SetBool(animToSet.name, animToSet.boolValue);
 		}
 	}
 }

@@ -169,16 +169,16 @@ namespace LANRIDOR{
 
 			// Level time is measured with Time.time, which stops while timeScale is 0, so pause,
 			// shop and map time does not count against the level.
-			var deltaTime = Time.time - MissionManager.Instance.missionStartTime;
+			var levelTime = Time.time - MissionManager.Instance.missionStartTime;
 			// Thresholds scale with maxTime; with maxTime 60, finishing in 30s or less gives 3
 			// stars and 300 points, up to 45s gives 2 and 150, up to 60s gives 1 and 100.
-			if (deltaTime <= Track.Instance.maxTime * 0.5f) {
+			if (levelTime <= Track.Instance.maxTime * 0.5f) {
 				starsCount = 3;
 				ScoresOnCurrentLevel = 300;
-			} else if (deltaTime <= Track.Instance.maxTime * 0.75f) {
+			} else if (levelTime <= Track.Instance.maxTime * 0.75f) {
 				starsCount = 2;
 				ScoresOnCurrentLevel = 150;
-			} else if (deltaTime <= Track.Instance.maxTime) {
+			} else if (levelTime <= Track.Instance.maxTime) {
 				starsCount = 1;
 				ScoresOnCurrentLevel = 100;
 			} else {
@@ -310,7 +310,6 @@ namespace LANRIDOR{
 		{
 			float t = Time.realtimeSinceStartup + duration;
 			while (t > Time.realtimeSinceStartup) {
-				var progress = duration - t + Time.realtimeSinceStartup;
 				yield return 0;
 			}
 		}

@@ -107,7 +107,7 @@ public class GamePrefabs : MonoBehaviour {
         void SpawnItem(Transform point)
         {
             Quaternion rotation = randomYRotation ? QuaternionExtensions.RandomYRotation() : point.rotation;
-            GameObject go = (GameObject)GameObject.Instantiate(items.RandomItem(), point.position, rotation);
+            GameObject go = GameObject.Instantiate(items.RandomItem(), point.position, rotation);
             go.transform.parent = container;
             if (string.Equals(tag, string.Empty) == false)
             {

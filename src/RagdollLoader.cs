@@ -15,7 +15,7 @@ public class RagdollLoader : MonoBehaviour {
 
     public Transform Load()
     {
-        newModel = Instantiate(ragdoll, transform.position, transform.rotation) as GameObject;
+        newModel = Instantiate(ragdoll, transform.position, transform.rotation);
 		newModel.transform.parent = transform.parent;
         // Both arrays start with the root and are matched by index. The ragdoll prefab must have
         // the same hierarchy order and at least as many transforms as this model.
@@ -64,7 +64,7 @@ public class RagdollLoader : MonoBehaviour {
             {
                 // Speed equals explosionForce, pointing away from the hit point. A hit exactly at
                 // the hips gives zero velocity.
-                rgbody.velocity = (hips.position - explosionPosition).normalized * (explosionForce);
+                rgbody.velocity = (hips.position - explosionPosition).normalized * explosionForce;
             }
         }
     }

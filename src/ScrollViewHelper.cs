@@ -38,7 +38,7 @@ public class ScrollViewHelper : MonoBehaviour {
 	{
 		// The step is a share of the whole list: 3 of 12 items moves 0.25. totalItems must be
 		// above zero.
-		scrollTarget += (float)itemsPerScroll / (float)totalItems;
+		scrollTarget += (float)itemsPerScroll / totalItems;
 		if(scrollTarget > 1f )
 		{
 			scrollTarget = 1f;
@@ -48,7 +48,7 @@ public class ScrollViewHelper : MonoBehaviour {
 
 	public void ScrollLeft()
 	{
-		scrollTarget -= (float)itemsPerScroll / (float)totalItems;
+		scrollTarget -= (float)itemsPerScroll / totalItems;
 		if(scrollTarget < 0f )
 		{
 			scrollTarget = 0f;

@@ -31,7 +31,7 @@ public class WorldInit : MonoBehaviour {
         {
             if (!instantiatedObjects.Contains(dontDestroyOnLoadPrefabs[i]))
             {
-                GameObject localInstance = (GameObject)Instantiate(dontDestroyOnLoadPrefabs[i]);
+                GameObject localInstance = Instantiate(dontDestroyOnLoadPrefabs[i]);
 
                 DontDestroyOnLoad(localInstance);
 
@@ -47,7 +47,7 @@ public class WorldInit : MonoBehaviour {
             // Empty slots are skipped. These objects are created again each time the scene loads.
             if (prefabs[i] != null)
             {
-                GameObject instantiatedObject = (GameObject)Instantiate(prefabs[i]);
+                Instantiate(prefabs[i]);
             }
         }
 
@@ -55,11 +55,11 @@ public class WorldInit : MonoBehaviour {
         if (randomSpawn != null && randomSpawn.Length > 0)
         {
             // Exactly one of the random prefabs is created; a null pick creates nothing.
-            GameObject instantiatedObject = (randomSpawn.RandomItem() as GameObject);
+            GameObject randomPrefab = randomSpawn.RandomItem();
 
-            if (instantiatedObject != null)
+            if (randomPrefab != null)
             {
-                Instantiate(instantiatedObject);
+                Instantiate(randomPrefab);
             }
         }
 
